@@ -259,6 +259,13 @@ namespace RSLinxBrowseLib
         void StartError([MarshalAs(UnmanagedType.Interface), In] ITopologyPath path);
     }
 
+    [Guid("C22CDEDF-DB98-11D1-902B-00C04FA3627D")]
+    [ComImport]
+    [CoClass(typeof(RSLinxBrowseClass))]
+    public interface RSLinxBrowse : IRSLinxBrowse, _RSLinxBrowseEvents_Event
+    {
+    }
+
     [Guid("2FC693C6-DAC8-11D1-902A-00C04FA3627D")]
     [ComImport]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
@@ -281,16 +288,24 @@ namespace RSLinxBrowseLib
         public virtual extern void IsCollection([In, MarshalAs(UnmanagedType.Interface)] ITopologyDevice pIDevice);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void Found([In, MarshalAs(UnmanagedType.Interface)] ITopologyPath path);
+        extern void _IRSLinxBrowseEvents.Found([In, MarshalAs(UnmanagedType.Interface)] ITopologyPath path);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void Unfound([In, MarshalAs(UnmanagedType.Interface)] ITopologyPath path);
+        extern void _IRSLinxBrowseEvents.Unfound([In, MarshalAs(UnmanagedType.Interface)] ITopologyPath path);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void Done();
+        extern void _IRSLinxBrowseEvents.Done();
 
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void StartError([In, MarshalAs(UnmanagedType.Interface)] ITopologyPath path);
+        extern void _IRSLinxBrowseEvents.StartError([In, MarshalAs(UnmanagedType.Interface)] ITopologyPath path);
+
+        public virtual extern event _RSLinxBrowseEvents_FoundEventHandler Found;
+
+        public virtual extern event _RSLinxBrowseEvents_UnfoundEventHandler Unfound;
+
+        public virtual extern event _RSLinxBrowseEvents_DoneEventHandler Done;
+
+        public virtual extern event _RSLinxBrowseEvents_StartErrorEventHandler StartError;
     }
 
     #region EventHandlerDelegates
@@ -312,6 +327,18 @@ namespace RSLinxBrowseLib
         ([In, MarshalAs(UnmanagedType.Interface)] ITopologyPath path);
 
     #endregion
+
+    [ComEventInterface(typeof(_RSLinxBrowseEvents), typeof(_RSLinxBrowseEvents_EventProvider))]
+    public interface _RSLinxBrowseEvents_Event
+    {
+        event _RSLinxBrowseEvents_FoundEventHandler Found;
+
+        event _RSLinxBrowseEvents_UnfoundEventHandler Unfound;
+
+        event _RSLinxBrowseEvents_DoneEventHandler Done;
+
+        event _RSLinxBrowseEvents_StartErrorEventHandler StartError;
+    }
  
     [Guid("1E84D467-DEC0-11D1-902B-00C04FA3627D")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
