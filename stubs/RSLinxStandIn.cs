@@ -56,26 +56,51 @@ namespace RSLinxStandIn
         public void Start(_tagBROWSEFLAGS flags)
         {
             m_Stopped = false;
+            Dictionary<string, TopologyBus> buses = new Dictionary<string, TopologyBus>();
+            Dictionary<string, TopologyDevice> stations = new Dictionary<string, TopologyDevice>();
             foreach (string line in File.ReadAllLines(m_PlantFile))
             {
                 string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0 || words[0].StartsWith("#"))
                     continue;
+                TopologyBus driver = Bus(buses, words[0], words[0]);
                 if (words.Length == 2 && words[1] == "stopped")
                 {
-                    TopologyPath driver = new TopologyPath(words[0]);
-                    Raise(sink => sink.StartError(driver));
+                    Raise(sink => sink.StartError(new TopologyPath(driver)));
                     continue;
                 }
-                if (words[1].Contains("/") && (flags & _tagBROWSEFLAGS.rslBROWSECHASSIS) == 0)
+                string[] address = words[1].Split('/');
+                string station = words[0] + "\\" + address[0];
+                TopologyDevice device = new TopologyDevice(words[3], words[0] + "\\" + words[1], words[2]);
+                TopologyPath path;
+                if (address.Length == 1)
+                {
+                    driver.Add(device, int.Parse(address[0]));
+                    stations[station] = device;
+                    path = new TopologyPath(driver, device);
+                }
+                else if ((flags & _tagBROWSEFLAGS.rslBROWSECHASSIS) == 0)
                     continue;
-                TopologyPath path = new TopologyPath(words[0] + "\\" + words[1].Replace('/', '\\'));
+                else
+                {
+                    TopologyBus backplane = Bus(buses, station, "Backplane");
+                    backplane.Add(device, int.Parse(address[1]));
+                    path = new TopologyPath(driver, stations[station], backplane, device);
+                }
                 if (words.Length > 4 && words[4] == "gone")
                     Raise(sink => sink.Unfound(path));
                 else
                     Raise(sink => sink.Found(path));
             }
             Raise(sink => sink.Done());
+        }
+
+        private static TopologyBus Bus(Dictionary<string, TopologyBus> buses, string key, string name)
+        {
+            TopologyBus bus;
+            if (!buses.TryGetValue(key, out bus))
+                buses.Add(key, bus = new TopologyBus(name));
+            return bus;
         }
 
         public void Stop()
@@ -121,23 +146,40 @@ namespace RSLinxStandIn
         public void EnumConnections(out IEnumConnections ppEnum) { throw new NotSupportedException(); }
     }
 
-    // The path that a browse event hands on: the driver, station and slot joined with '\'.
+    // The path that a browse event hands on, in order: the driver, the device, and for a module also
+    // the chassis' backplane and the module. Its name joins the driver's name and each device's address
+    // on the bus before it with '\': AB_DF1-1\2 or AB_DF1-1\2\3.
     public class TopologyPath : ITopologyPath
     {
-        public TopologyPath(string name)
+        private readonly object[] m_Objects;
+
+        public TopologyPath(params object[] objects)
         {
-            Name = name;
+            m_Objects = objects;
         }
 
-        public string Name { get; }
+        public string Name
+        {
+            get
+            {
+                string name = ((ITopologyBus)m_Objects[0]).Name;
+                for (int i = 1; i < m_Objects.Length; i += 2)
+                {
+                    ITopologyBus bus = (ITopologyBus)m_Objects[i - 1];
+                    name += "\\" + bus.AddressToDisplayString(bus.AddressOf(m_Objects[i]));
+                }
+                return name;
+            }
+        }
 
-        public IEnumerator GetEnumerator() { throw new NotSupportedException(); }
+        public IEnumerator GetEnumerator() => m_Objects.GetEnumerator();
+        public object Start { get => m_Objects[0]; set => throw new NotSupportedException(); }
+        public object End => m_Objects[m_Objects.Length - 1];
+        public object NextToEnd => m_Objects[m_Objects.Length - 2];
+        public int Count => m_Objects.Length;
+        public object this[int pos] => m_Objects[pos];
+
         public string RelativeName => throw new NotSupportedException();
-        public object Start { get => throw new NotSupportedException(); set => throw new NotSupportedException(); }
-        public object End => throw new NotSupportedException();
-        public object NextToEnd => throw new NotSupportedException();
-        public int Count => throw new NotSupportedException();
-        public object this[int pos] => throw new NotSupportedException();
         public object get_ReferenceAt(int pos) { throw new NotSupportedException(); }
         public bool Calculate(object Start, object End, object options) { throw new NotSupportedException(); }
         public bool Recalculate(object options) { throw new NotSupportedException(); }
@@ -149,5 +191,81 @@ namespace RSLinxStandIn
         public void TruncateFrom(int pos) { throw new NotSupportedException(); }
         public ITopologyPath Expand() { throw new NotSupportedException(); }
         public ITopologyPort get_PortAt(int pos) { throw new NotSupportedException(); }
+    }
+
+    // What a device and a bus share (ITopologyObject): a name; the members no caller uses throw.
+    public abstract class TopologyObject
+    {
+        protected TopologyObject(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+        public virtual string ObjectID => throw new NotSupportedException();
+        public virtual string this[bool guidValue] => throw new NotSupportedException();
+
+        public ITopologyPath get_path(RSObjectPathFlags flags) { throw new NotSupportedException(); }
+        public void set_path(RSObjectPathFlags flags, object path) { throw new NotSupportedException(); }
+        public bool get_Connected(RSConnectionFlags flags) { throw new NotSupportedException(); }
+        public bool get_ConnectedTo(object other, RSConnectionFlags __MIDL_0012, object depth) { throw new NotSupportedException(); }
+        public bool Save(RSTopSaveFlags flags) { throw new NotSupportedException(); }
+    }
+
+    // A device of the plant file: its name, its type (Type[false]) and its ObjectID, the driver and
+    // the address that the file gives it.
+    public class TopologyDevice : TopologyObject, ITopologyDevice
+    {
+        private readonly string m_Type;
+
+        public TopologyDevice(string name, string objectID, string type) : base(name)
+        {
+            ObjectID = objectID;
+            m_Type = type;
+        }
+
+        public override string ObjectID { get; }
+        public override string this[bool guidValue] => guidValue ? throw new NotSupportedException() : m_Type;
+
+        public int Width => throw new NotSupportedException();
+        public ITopologyPort get_SinglePort(string label) { throw new NotSupportedException(); }
+        public int get_PortCount(RSPortSet flags) { throw new NotSupportedException(); }
+        public ITopologyCollection get_Ports(RSPortSet flags) { throw new NotSupportedException(); }
+        public ITopologyCollection get_Busses(RSPortSet flags) { throw new NotSupportedException(); }
+        public ITopologyChassis Chassis => throw new NotSupportedException();
+        public ITopologyPort ChassisPort => throw new NotSupportedException();
+        public ITopologyBus get_Bus(string Name) { throw new NotSupportedException(); }
+    }
+
+    // A driver, or the backplane of a chassis: the devices on it, each at its station or slot.
+    public class TopologyBus : TopologyObject, ITopologyBus
+    {
+        private readonly Dictionary<object, int> m_Addresses = new Dictionary<object, int>();
+
+        public TopologyBus(string name) : base(name)
+        {
+        }
+
+        internal void Add(object device, int address)
+        {
+            m_Addresses.Add(device, address);
+        }
+
+        public object AddressOf(object device) => m_Addresses[device];
+        public string AddressToDisplayString(object address) => address.ToString();
+
+        public ITopologyCollection Devices => throw new NotSupportedException();
+        public ITopologyCollection Ports => throw new NotSupportedException();
+        public bool CanConnectDevice(RSConnectFlags flags, object device, ref object port, ref object address) { throw new NotSupportedException(); }
+        public void ConnectDevice(RSConnectFlags flags, object device, ref object port, object address) { throw new NotSupportedException(); }
+        public void ConnectNewDevice(RSConnectFlags flags, string Type, out object port, object Name, object portLabel, object address) { throw new NotSupportedException(); }
+        public void DisconnectDevice(RSConnectFlags flags, object device) { throw new NotSupportedException(); }
+        public void DisconnectAddress(RSConnectFlags flags, object address) { throw new NotSupportedException(); }
+        public ITopologyPort PortAt(object address) { throw new NotSupportedException(); }
+        public ITopologyDevice DeviceAt(object address) { throw new NotSupportedException(); }
+        public bool IsAddressUsed(object address) { throw new NotSupportedException(); }
+        public object DisplayStringToAddress(string addressString) { throw new NotSupportedException(); }
+        public bool ValidateAddress(ref object address) { throw new NotSupportedException(); }
+        public void ChangeAddress(object oldAddress, object newAddress) { throw new NotSupportedException(); }
     }
 }
