@@ -7,7 +7,7 @@ namespace RSLinxBrowseLib
 {
     [ComImport]
     [Guid("BB55A38E-8502-11D0-AD54-00C04FD915B9")]
-    [TypeLibType(4160)]
+    [TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
     public interface ITopologyObject
     {
         [DispId(1)]
@@ -65,13 +65,13 @@ namespace RSLinxBrowseLib
     }
 
     [ComImport]
-    [TypeLibType(4160)]
+    [TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
     [Guid("2D76DE6C-94A0-11D0-AD56-00C04FD915B9")]
     public interface ITopologyCollection : System.Collections.IEnumerable
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(-4)]
-        [TypeLibFunc(1)]
+        [TypeLibFunc(TypeLibFuncFlags.FRestricted)]
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         new IEnumerator GetEnumerator();
 
@@ -99,7 +99,7 @@ namespace RSLinxBrowseLib
 
     [ComImport]
     [Guid("B2A20A5E-F7B9-11D0-AD73-00C04FD915B9")]
-    [TypeLibType(4160)]
+    [TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
     public interface ITopologyDevice : ITopologyObject
     {
         [DispId(1)]
@@ -213,7 +213,7 @@ namespace RSLinxBrowseLib
 
     [ComImport]
     [Guid("6C39E001-8775-11D0-B77F-F87205C10000")]
-    [TypeLibType(4176)]
+    [TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FHidden)]
     public interface ITopologyChassis : ITopologyBus
     {
         [DispId(1)]
