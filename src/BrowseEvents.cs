@@ -69,7 +69,7 @@ namespace RSLinxBrowseLib
         bool get_Connected([In][ComAliasName("RSLinxBrowseLib.RSConnectionFlags")] RSConnectionFlags flags);
 
         [DispId(6)]
-        bool get_ConnectedTo([In][MarshalAs(UnmanagedType.IUnknown)] object other, [In][ComAliasName("RSLinxBrowseLib.RSConnectionFlags")] RSConnectionFlags __MIDL_0012, [In][MarshalAs(UnmanagedType.Struct)][Optional] object depth);
+        bool get_ConnectedTo([In][MarshalAs(UnmanagedType.IUnknown)] object other, [In][ComAliasName("RSLinxBrowseLib.RSConnectionFlags")] RSConnectionFlags flags, [In][MarshalAs(UnmanagedType.Struct)][Optional] object depth);
 
         [DispId(7)]
         bool Save([In][ComAliasName("RSLinxBrowseLib.RSTopSaveFlags")] RSTopSaveFlags flags);
@@ -145,16 +145,16 @@ namespace RSLinxBrowseLib
         public _RSLinxBrowseEvents_StartErrorEventHandler m_StartErrorDelegate;
         public int m_dwCookie;
 
-        public void Found(ITopologyPath a)
+        public void Found(ITopologyPath path)
         {
             _RSLinxBrowseEvents_FoundEventHandler eventHandler = m_FoundDelegate;
-            if (eventHandler != null) eventHandler(a);
+            if (eventHandler != null) eventHandler(path);
         }
 
-        public void Unfound(ITopologyPath a)
+        public void Unfound(ITopologyPath path)
         {
             _RSLinxBrowseEvents_UnfoundEventHandler eventHandler = m_UnfoundDelegate;
-            if (eventHandler != null) eventHandler(a);
+            if (eventHandler != null) eventHandler(path);
         }
 
         public void Done()
@@ -163,10 +163,10 @@ namespace RSLinxBrowseLib
             if (eventHandler != null) eventHandler();
         }
 
-        public void StartError(ITopologyPath a)
+        public void StartError(ITopologyPath path)
         {
             _RSLinxBrowseEvents_StartErrorEventHandler eventHandler = m_StartErrorDelegate;
-            if (eventHandler != null) eventHandler(a);
+            if (eventHandler != null) eventHandler(path);
         }
 
         internal _RSLinxBrowseEvents_SinkHelper()

@@ -57,7 +57,7 @@ namespace RSLinxBrowseLib
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(6)]
         [SpecialName]
-        bool get_ConnectedTo([In][MarshalAs(UnmanagedType.IUnknown)] object other, [In][ComAliasName("RSLinxBrowseLib.RSConnectionFlags")] RSConnectionFlags __MIDL_0012, [In][Optional][MarshalAs(UnmanagedType.Struct)] object depth);
+        bool get_ConnectedTo([In][MarshalAs(UnmanagedType.IUnknown)] object other, [In][ComAliasName("RSLinxBrowseLib.RSConnectionFlags")] RSConnectionFlags flags, [In][Optional][MarshalAs(UnmanagedType.Struct)] object depth);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(7)]
@@ -149,7 +149,7 @@ namespace RSLinxBrowseLib
         [DispId(6)]
         [SpecialName]
         [MethodImpl(MethodImplOptions.InternalCall)]
-        new bool get_ConnectedTo([In][MarshalAs(UnmanagedType.IUnknown)] object other, [In][ComAliasName("RSLinxBrowseLib.RSConnectionFlags")] RSConnectionFlags __MIDL_0012, [In][Optional][MarshalAs(UnmanagedType.Struct)] object depth);
+        new bool get_ConnectedTo([In][MarshalAs(UnmanagedType.IUnknown)] object other, [In][ComAliasName("RSLinxBrowseLib.RSConnectionFlags")] RSConnectionFlags flags, [In][Optional][MarshalAs(UnmanagedType.Struct)] object depth);
 
         [DispId(7)]
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -263,7 +263,7 @@ namespace RSLinxBrowseLib
         [DispId(6)]
         [MethodImpl(MethodImplOptions.InternalCall)]
         [SpecialName]
-        new bool get_ConnectedTo([In][MarshalAs(UnmanagedType.IUnknown)] object other, [In][ComAliasName("RSLinxBrowseLib.RSConnectionFlags")] RSConnectionFlags __MIDL_0012, [In][Optional][MarshalAs(UnmanagedType.Struct)] object depth);
+        new bool get_ConnectedTo([In][MarshalAs(UnmanagedType.IUnknown)] object other, [In][ComAliasName("RSLinxBrowseLib.RSConnectionFlags")] RSConnectionFlags flags, [In][Optional][MarshalAs(UnmanagedType.Struct)] object depth);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(7)]

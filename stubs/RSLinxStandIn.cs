@@ -208,7 +208,7 @@ namespace RSLinxStandIn
         public ITopologyPath get_path(RSObjectPathFlags flags) { throw new NotSupportedException(); }
         public void set_path(RSObjectPathFlags flags, object path) { throw new NotSupportedException(); }
         public bool get_Connected(RSConnectionFlags flags) { throw new NotSupportedException(); }
-        public bool get_ConnectedTo(object other, RSConnectionFlags __MIDL_0012, object depth) { throw new NotSupportedException(); }
+        public bool get_ConnectedTo(object other, RSConnectionFlags flags, object depth) { throw new NotSupportedException(); }
         public bool Save(RSTopSaveFlags flags) { throw new NotSupportedException(); }
     }
 
