@@ -187,10 +187,8 @@ namespace RSLinxBrowseLib
 
         private void Init()
         {
-            System.Runtime.InteropServices.ComTypes.IConnectionPoint tempConnectionPoint = null;
-            Guid tempconnectionPointGuid = new Guid("{1e84d467-dec0-11d1-902b-00c04fa3627d}");
-            m_ConnectionPointContainer.FindConnectionPoint(ref tempconnectionPointGuid, out tempConnectionPoint);
-            m_ConnectionPoint = tempConnectionPoint;
+            Guid connectionPointGuid = typeof(_RSLinxBrowseEvents).GUID;
+            m_ConnectionPointContainer.FindConnectionPoint(ref connectionPointGuid, out m_ConnectionPoint);
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
@@ -201,9 +199,7 @@ namespace RSLinxBrowseLib
                 System.Threading.Monitor.Enter(this);
                 if (m_ConnectionPoint == null) Init();
                 _RSLinxBrowseEvents_SinkHelper SinkHelper = new _RSLinxBrowseEvents_SinkHelper();
-                int tempCookie;
-                m_ConnectionPoint.Advise(SinkHelper, out tempCookie);
-                SinkHelper.m_dwCookie = tempCookie;
+                m_ConnectionPoint.Advise(SinkHelper, out SinkHelper.m_dwCookie);
                 SinkHelper.m_FoundDelegate = handler;
                 m_aEventSinkHelpers.Add(SinkHelper);
             }
@@ -252,9 +248,7 @@ namespace RSLinxBrowseLib
                 System.Threading.Monitor.Enter(this);
                 if (m_ConnectionPoint == null) Init();
                 _RSLinxBrowseEvents_SinkHelper SinkHelper = new _RSLinxBrowseEvents_SinkHelper();
-                int tempCookie;
-                m_ConnectionPoint.Advise(SinkHelper, out tempCookie);
-                SinkHelper.m_dwCookie = tempCookie;
+                m_ConnectionPoint.Advise(SinkHelper, out SinkHelper.m_dwCookie);
                 SinkHelper.m_UnfoundDelegate = handler;
                 m_aEventSinkHelpers.Add(SinkHelper);
             }
@@ -303,9 +297,7 @@ namespace RSLinxBrowseLib
                 System.Threading.Monitor.Enter(this);
                 if (m_ConnectionPoint == null) Init();
                 _RSLinxBrowseEvents_SinkHelper SinkHelper = new _RSLinxBrowseEvents_SinkHelper();
-                int tempCookie;
-                m_ConnectionPoint.Advise(SinkHelper, out tempCookie);
-                SinkHelper.m_dwCookie = tempCookie;
+                m_ConnectionPoint.Advise(SinkHelper, out SinkHelper.m_dwCookie);
                 SinkHelper.m_DoneDelegate = handler;
                 m_aEventSinkHelpers.Add(SinkHelper);
             }
@@ -354,9 +346,7 @@ namespace RSLinxBrowseLib
                 System.Threading.Monitor.Enter(this);
                 if (m_ConnectionPoint == null) Init();
                 _RSLinxBrowseEvents_SinkHelper SinkHelper = new _RSLinxBrowseEvents_SinkHelper();
-                int tempCookie;
-                m_ConnectionPoint.Advise(SinkHelper, out tempCookie);
-                SinkHelper.m_dwCookie = tempCookie;
+                m_ConnectionPoint.Advise(SinkHelper, out SinkHelper.m_dwCookie);
                 SinkHelper.m_StartErrorDelegate = handler;
                 m_aEventSinkHelpers.Add(SinkHelper);
             }
